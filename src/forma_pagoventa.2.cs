@@ -17,14 +17,6 @@ namespace MasterMenu
 {
     public partial class forma_pagoventa : Form
     {
-        public string esefectivo;
-        public string estarjeta;
-        public string eswallet;
-        public string esQR;
-        public string idventaref;
-
-        private string clienteEsEmpleado = "N";
-        private string clienteEsKey = "N";
         #region "Eventos KeyDown"
         /// <summary>
         /// F1–F4 switch the payment mode: cash, card, wallet and QR. Each branch sets exactly one
@@ -321,7 +313,6 @@ namespace MasterMenu
         }
 
         #endregion
-        private bool isProcessing = false;//Evita dobles click
         #region "Boton Click"
 
         private async void button1_Click(object sender, EventArgs e)

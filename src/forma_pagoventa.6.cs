@@ -1,9 +1,7 @@
-using MasterMenu.DataBaseConection;
 using System;
 using System.Data.SqlClient;
 using System.Deployment.Application;
 using System.Windows.Forms;
-using static MasterMenu.InterfazPOS.formacobro;
 
 namespace MasterMenu
 {

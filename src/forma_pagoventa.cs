@@ -1,4 +1,3 @@
-using Hardcodet.Wpf.TaskbarNotification;
 using System;
 using System.ComponentModel;
 using System.Data.SqlClient;
