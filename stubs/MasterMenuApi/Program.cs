@@ -8,11 +8,11 @@ using System.Text.Json;
 using System.Text.RegularExpressions;
 using MasterMenuApi;
 
-var builder = WebApplication.CreateBuilder(args);
+var builder = WebApplication.CreateBuilder(new WebApplicationOptions { Args = args, ContentRootPath = AppContext.BaseDirectory });
 builder.Services.ConfigureHttpJsonOptions(o => o.SerializerOptions.PropertyNamingPolicy = null);
 var app = builder.Build();
 var log = app.Logger;
-var db = new Db(Path.GetFullPath(app.Configuration["Database"] ?? "mastermenu-stub.db"));
+var db = new Db(Path.Combine(AppContext.BaseDirectory, app.Configuration["Database"] ?? "mastermenu-stub.db"));
 var tds = new TdsServer(db, app.Configuration.GetValue("TdsPort", 14330), log);
 tds.Start();
 
