@@ -174,9 +174,23 @@ namespace MasterMenu.Tests
     {
         private readonly Process proceso;
         public const string Api = "http://127.0.0.1:5080/api/";
+        /// <summary>
+        /// The screens load report templates from the reports folder beside the running program;
+        /// under the test host that is the host's folder, so the blank templates are put there
+        /// for the run.
+        /// </summary>
+        private readonly string plantillas = Path.Combine(Application.StartupPath, "reports");
+        private readonly bool copiadas;
 
         public Servicio()
         {
+            if (!Directory.Exists(plantillas))
+            {
+                Directory.CreateDirectory(plantillas);
+                foreach (var archivo in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "reports")))
+                    File.Copy(archivo, Path.Combine(plantillas, Path.GetFileName(archivo)));
+                copiadas = true;
+            }
             string carpeta = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(carpeta, "MasterMenu.sln"))) carpeta = Path.GetDirectoryName(carpeta);
             string configuracion = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\')).Parent.Name;
@@ -208,6 +222,7 @@ namespace MasterMenu.Tests
         public void Dispose()
         {
             if (!proceso.HasExited) proceso.Kill();
+            if (copiadas) Directory.Delete(plantillas, true);
         }
     }
 
