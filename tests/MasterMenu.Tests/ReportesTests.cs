@@ -1,0 +1,116 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using MasterMenu;
+using Xunit;
+using static MasterMenu.Tests.Pantalla;
+
+namespace MasterMenu.Tests
+{
+    /// <summary>The sales report and the employees' balance report, against the stub service.</summary>
+    [Collection("servicio")]
+    public class ReportesTests
+    {
+        private static reporteventas AbrirReporte()
+        {
+            Sesion();
+            var f = new reporteventas();
+            f.Show();
+            var puntos = Control<ComboBox>(f, "cmbpunto");
+            Esperar(() => puntos.Items.Count > 0, "puntos de venta cargados");
+            return f;
+        }
+
+        private static DataGridView Grilla(Form f) => Control<DataGridView>(f, "dataGridView1");
+
+        [Fact]
+        public void CargaLasSucursalesActivasYLosPuntosDeLaElegida()
+        {
+            Ejecutar(() =>
+            {
+                var f = AbrirReporte();
+                var sucursales = Control<ComboBox>(f, "cmbsucursal");
+                Assert.Equal(1, sucursales.Items.Count);
+                Assert.Equal("Sucursal Centro", sucursales.Text);
+                Assert.Equal(new[] { "Caja 1", "Caja 2" }, Enumerable.Range(0, 2).Select(i => Control<ComboBox>(f, "cmbpunto").GetItemText(Control<ComboBox>(f, "cmbpunto").Items[i])));
+            });
+        }
+
+        [Fact]
+        public void ConsultaMuestraLasVentasDelPuntoYElGranTotalOSinDatos()
+        {
+            Ejecutar(() =>
+            {
+                Sesion();
+                var (cliente, _) = Datos.Cliente("Cliente Reporte");
+                Datos.Venta(cliente, 1, 1234.5, punto: 2);
+                Datos.Venta(cliente, 3, 10, punto: 2);
+                var f = AbrirReporte();
+                Control<ComboBox>(f, "cmbpunto").SelectedIndex = 1;
+                Control<Button>(f, "btok").PerformClick();
+                Esperar(() => Control<TextBox>(f, "txtgrantotal").Text.StartsWith("$"), "gran total");
+                Assert.Equal(2, Grilla(f).Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow));
+                Assert.Equal(DateTime.Today.ToString("dd/MM/yyyy"), Grilla(f).Rows[0].Cells[1].Value);
+                Assert.Equal("$1,244.50", Control<TextBox>(f, "txtgrantotal").Text);
+
+                Control<DateTimePicker>(f, "dtfechaini").Value = new DateTime(2001, 1, 1);
+                Control<DateTimePicker>(f, "dtfechafin").Value = new DateTime(2001, 1, 31);
+                Control<Button>(f, "btok").PerformClick();
+                Esperar(() => Control<TextBox>(f, "txtgrantotal").Text == "$0.00", "consulta vacía");
+                Assert.Equal("Sin Datos", Grilla(f).Rows[0].Cells[3].Value);
+            });
+        }
+
+        [Fact]
+        public void ExcelVuelveAConsultarYAvisa()
+        {
+            Ejecutar(() =>
+            {
+                var f = AbrirReporte();
+                Control<Button>(f, "btexcel").PerformClick();
+                EsperarMensaje("Proceso Terminado favor revisar el excel");
+                Esperar(() => Grilla(f).Rows.Cast<DataGridViewRow>().Any(r => !r.IsNewRow), "grilla llena");
+            });
+        }
+
+        [Fact]
+        public void SaldosDeColaboradoresSeMuestranEnElVisor()
+        {
+            Ejecutar(() =>
+            {
+                Sesion();
+                DataGridView visor = null;
+                AlAbrirModal = vista =>
+                {
+                    visor = (DataGridView)vista.Controls.Find("grid", true).Single();
+                    Esperar(() => visor.Rows.Count > 0, "filas en el visor");
+                    vista.Close();
+                };
+                var f = new reportesaldocolaboradores();
+                f.Show();
+                Control<Button>(f, "btok").PerformClick();
+                Esperar(() => visor != null, "visor del reporte");
+                Assert.IsType<saldos_clientesvista>(visor.FindForm());
+                var nombres = visor.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => r.Cells["nombre_cliente"].Value).ToList();
+                Assert.Contains("Maria Lopez", nombres);
+                Assert.DoesNotContain("Juan Perez", nombres);
+                Assert.Empty(Mensajes);
+            });
+        }
+
+        [Fact]
+        public void CerrarLiberaAmbosReportes()
+        {
+            Ejecutar(() =>
+            {
+                var ventas = AbrirReporte();
+                Control<Button>(ventas, "btcerrar").PerformClick();
+                Assert.True(ventas.IsDisposed);
+                var saldos = new reportesaldocolaboradores();
+                saldos.Show();
+                Control<Button>(saldos, "btcerrar").PerformClick();
+                Assert.True(saldos.IsDisposed);
+            });
+        }
+    }
+}
