@@ -48,7 +48,7 @@ namespace MasterMenu.Tests
                 var f = NotaParaCliente(dui, "Cliente Nota Credito");
                 ReferenciarYPagar(f);
                 var referencias = Control<ComboBox>(f, "comboBox1");
-                Assert.Equal(1, referencias.Items.Count);
+                Assert.Single(referencias.Items);
                 Assert.StartsWith("CF-500 | " + DateTime.Today.ToString("dd/MM/yyyy"), referencias.Text);
                 Assert.Equal(venta.ToString(), f.idventaref);
 

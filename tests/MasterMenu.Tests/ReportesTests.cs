@@ -30,7 +30,7 @@ namespace MasterMenu.Tests
             {
                 var f = AbrirReporte();
                 var sucursales = Control<ComboBox>(f, "cmbsucursal");
-                Assert.Equal(1, sucursales.Items.Count);
+                Assert.Single(sucursales.Items);
                 Assert.Equal("Sucursal Centro", sucursales.Text);
                 Assert.Equal(new[] { "Caja 1", "Caja 2" }, Enumerable.Range(0, 2).Select(i => Control<ComboBox>(f, "cmbpunto").GetItemText(Control<ComboBox>(f, "cmbpunto").Items[i])));
             });
