@@ -7,7 +7,7 @@ namespace CrystalDecisions.Windows.Forms
 {
     public class CrystalReportViewer : UserControl
     {
-        private readonly DataGridView grid = new DataGridView { Dock = DockStyle.Fill, ReadOnly = true, Name = "grid" };
+        private readonly DataGridView grid = new DataGridView { Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, Name = "grid" };
         private object reportSource;
 
         public CrystalReportViewer()
