@@ -14,8 +14,6 @@ namespace MasterMenu.Tests
     [Collection("servicio")]
     public class NotaCreditoTests
     {
-        private static TextBox Caja(Form f, string nombre) => Control<TextBox>(f, nombre);
-
         /// <summary>Opens a credit note and picks the customer by DUI from the suggestions.</summary>
         private static forma_pagoventa NotaParaCliente(string dui, string nombre)
         {

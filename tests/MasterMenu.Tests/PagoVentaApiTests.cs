@@ -15,8 +15,6 @@ namespace MasterMenu.Tests
     {
         private static readonly string[] Lineas = { "7501;55;Cafe;2;1.25", "7502;56;Pan;1;3.10" };
 
-        private static TextBox Caja(Form f, string nombre) => Control<TextBox>(f, nombre);
-
         private static void ClientePorCodigo(Form f, string codigo, string nombre)
         {
             Escribir(Caja(f, "txtcodcliente"), codigo);

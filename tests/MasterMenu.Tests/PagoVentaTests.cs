@@ -18,8 +18,6 @@ namespace MasterMenu.Tests
             "txtwallettarjeta", "txtwalletqr", "txtvalorqr", "txtefectivoqr", "txtqrtarjeta", "txtcambio", "txtsaldowallet"
         };
 
-        private static TextBox Caja(Form f, string nombre) => Control<TextBox>(f, nombre);
-
         /// <summary>Customer data by hand (checkBox2), then Enter in the NIT opens cash entry.</summary>
         private static void EfectivoAMano(Form f)
         {

@@ -105,6 +105,8 @@ namespace MasterMenu.Tests
 
         public static T Control<T>(Form forma, string nombre) where T : Control => (T)forma.Controls.Find(nombre, true).Single();
 
+        public static TextBox Caja(Form forma, string nombre) => Control<TextBox>(forma, nombre);
+
         private static void Evento(Control control, string metodo, EventArgs e) =>
             typeof(Control).GetMethod(metodo, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null).Invoke(control, new object[] { e });
 
