@@ -21,7 +21,6 @@ namespace MasterMenu.Utils
         {
             panel.Visible = true;
             panel.BringToFront();
-            Application.DoEvents();
         }
 
         public void hide()
