@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Windows.Forms;
 using MasterMenu;
 using Xunit;
@@ -50,17 +49,7 @@ namespace MasterMenu.Tests
                 Assert.StartsWith("CF-500 | " + DateTime.Today.ToString("dd/MM/yyyy"), referencias.Text);
                 Assert.Equal(venta.ToString(), f.idventaref);
 
-                var anterior = Console.Out;
-                Console.SetOut(new StringWriter());
-                try
-                {
-                    Control<Button>(f, "button1").PerformClick();
-                    Esperar(() => !f.Visible, "nota guardada");
-                }
-                finally
-                {
-                    Console.SetOut(anterior);
-                }
+                Assert.Contains("REPORTE NC.rpt", Guardar(f));
                 Assert.Equal("S", pos.seguardo);
                 Assert.Contains(Mensajes, m => m.StartsWith("Nota de Crédito procesada y anulada correctamente.") && m.Contains("Número de control: DTE-05-"));
                 Assert.Equal((long)venta, Datos.Sql("SELECT idventaref FROM ventas WHERE id_venta = (SELECT MAX(id_venta) FROM ventas)"));

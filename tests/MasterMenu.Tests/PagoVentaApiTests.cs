@@ -1,6 +1,4 @@
 using System;
-using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using MasterMenu;
@@ -20,24 +18,6 @@ namespace MasterMenu.Tests
             Escribir(Caja(f, "txtcodcliente"), codigo);
             Enter(Caja(f, "txtcodcliente"));
             Esperar(() => Caja(f, "txtnombrecliente").Text == nombre, "cliente " + nombre);
-        }
-
-        /// <summary>Saves with button1 and answers what the stand-in printer wrote.</summary>
-        private static string Guardar(Form f)
-        {
-            var salida = new StringWriter();
-            var anterior = Console.Out;
-            Console.SetOut(salida);
-            try
-            {
-                Control<Button>(f, "button1").PerformClick();
-                Esperar(() => !f.Visible, "pantalla guardada y oculta");
-            }
-            finally
-            {
-                Console.SetOut(anterior);
-            }
-            return salida.ToString();
         }
 
         private static void PagarEnEfectivo(Form f, string efectivo)

@@ -143,6 +143,24 @@ namespace MasterMenu.Tests
 
         public static void Clic(Control control) => Evento(control, "OnClick", EventArgs.Empty);
 
+        /// <summary>Saves with button1 and answers what the stand-in printer wrote.</summary>
+        public static string Guardar(Form forma)
+        {
+            var salida = new StringWriter();
+            var anterior = Console.Out;
+            Console.SetOut(salida);
+            try
+            {
+                Control<Button>(forma, "button1").PerformClick();
+                Esperar(() => !forma.Visible, "pantalla guardada y oculta");
+            }
+            finally
+            {
+                Console.SetOut(anterior);
+            }
+            return salida.ToString();
+        }
+
         /// <summary>Sets login from the program's own settings file, as Program.Main does.</summary>
         public static void Sesion()
         {
