@@ -64,8 +64,9 @@ namespace MasterMenu
                 string[] campos = args[i].Split(';');
                 decimal cantidad = decimal.Parse(campos[3], CultureInfo.InvariantCulture);
                 decimal precio = decimal.Parse(campos[4], CultureInfo.InvariantCulture);
-                detalle.Rows.Add(campos[0], campos[1], campos[2], cantidad, precio, cantidad * precio);
-                totalDocumento += cantidad * precio;
+                decimal total = cantidad * precio;
+                detalle.Rows.Add(campos[0], campos[1], campos[2], cantidad, precio, total);
+                totalDocumento += total;
             }
             pos.vtipodocumento = args[1];
             pos.vnumerodocumento = args[2];
