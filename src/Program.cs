@@ -27,7 +27,8 @@ namespace MasterMenu
             if (inicio == "pagoventa" && args.Length >= 3)
             {
                 CargarVenta(args, ajustes["vsucursal"], ajustes["vpunto"], ajustes["vbodega"]);
-                new forma_pagoventa().ShowDialog();
+                using (var pago = new forma_pagoventa())
+                    pago.ShowDialog();
                 Console.WriteLine(pos.seguardo);
             }
             else if (inicio == "reporteventas")
