@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Net.Http;
 using System.Web.Script.Serialization;
@@ -149,14 +153,14 @@ namespace MasterMenu
 
         private void btok_Click(object sender, EventArgs e)
         {
-            prcConsulta();
+            _ = prcConsulta();
         }
 
         /// <summary>
         /// Queries the sales report for the chosen range and branch, fills the grid and shows the
         /// grand total. The loader is hidden in finally on every path.
         /// </summary>
-        public async void prcConsulta()
+        public async Task prcConsulta()
         {
             loader.show();
 
@@ -242,9 +246,26 @@ namespace MasterMenu
 
         private async void btexcel_Click(object sender, EventArgs e)
         {
-            prcConsulta();
-            MessageBox.Show("Proceso Terminado favor revisar el excel");
+            await prcConsulta();
+            try
+            {
+                // CSV that Excel opens: the headers, then every row as the grid shows it.
+                string archivo = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "reporteventas_" + DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".csv");
+                var lineas = new List<string> { string.Join(",", dataGridView1.Columns.Cast<DataGridViewColumn>().Select(c => Csv(c.HeaderText))) };
+                foreach (DataGridViewRow fila in dataGridView1.Rows)
+                {
+                    lineas.Add(string.Join(",", fila.Cells.Cast<DataGridViewCell>().Select(c => Csv(c.FormattedValue))));
+                }
+                File.WriteAllLines(archivo, lineas, new UTF8Encoding(true));
+                MessageBox.Show("Proceso Terminado favor revisar el excel: " + archivo);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Error: " + ex.Message);
+            }
         }
+
+        private static string Csv(object valor) => "\"" + Convert.ToString(valor).Replace("\"", "\"\"") + "\"";
 
         protected override void Dispose(bool disposing)
         {

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using MasterMenu;
@@ -62,14 +63,28 @@ namespace MasterMenu.Tests
         }
 
         [Fact]
-        public void ExcelVuelveAConsultarYAvisa()
+        public void ExcelEscribeLaGrillaEnUnCsvYLoNombra()
         {
             Ejecutar(() =>
             {
+                Sesion();
+                var (cliente, _) = Datos.Cliente("Cliente Excel");
+                int venta = Datos.Venta(cliente, 1, 7);
                 var f = AbrirReporte();
                 Control<Button>(f, "btexcel").PerformClick();
-                EsperarMensaje("Proceso Terminado favor revisar el excel");
-                Esperar(() => Grilla(f).Rows.Cast<DataGridViewRow>().Any(r => !r.IsNewRow), "grilla llena");
+                EsperarMensaje("Proceso Terminado favor revisar el excel: ");
+                string archivo = Mensajes.Single(m => m.Contains("revisar el excel")).Split(new[] { ": " }, 2, StringSplitOptions.None)[1];
+                try
+                {
+                    Assert.Equal(new byte[] { 0xEF, 0xBB, 0xBF }, File.ReadAllBytes(archivo).Take(3));
+                    var lineas = File.ReadAllLines(archivo);
+                    Assert.Equal("\"id\",\"Fecha\",\"Numero\",\"Tipo Documento\",\"Cliente\",\"Total\"", lineas[0]);
+                    Assert.Contains($"\"{venta}\",\"{DateTime.Today:dd/MM/yyyy}\",\"500\",\"1\",\"Cliente {cliente}\",\"7\"", lineas);
+                }
+                finally
+                {
+                    File.Delete(archivo);
+                }
             });
         }
 
