@@ -86,8 +86,8 @@ namespace MasterMenu
                     saldos_clientesvista.dtbReporte = dtb;
                     saldos_clientesvista.vNombreReporte = vFormato;
 
-                    saldos_clientesvista frsaldos_clientesvista = new saldos_clientesvista();
-                    frsaldos_clientesvista.ShowDialog();
+                    using (saldos_clientesvista frsaldos_clientesvista = new saldos_clientesvista())
+                        frsaldos_clientesvista.ShowDialog();
                 }
                 else
                 {

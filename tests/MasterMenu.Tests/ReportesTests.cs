@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -94,22 +95,25 @@ namespace MasterMenu.Tests
             Ejecutar(() =>
             {
                 Sesion();
-                DataGridView visor = null;
+                Form ventana = null;
+                List<object> nombres = null;
                 AlAbrirModal = vista =>
                 {
-                    visor = (DataGridView)vista.Controls.Find("grid", true).Single();
+                    ventana = vista;
+                    var visor = (DataGridView)vista.Controls.Find("grid", true).Single();
                     Esperar(() => visor.Rows.Count > 0, "filas en el visor");
+                    nombres = visor.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => r.Cells["nombre_cliente"].Value).ToList();
                     vista.Close();
                 };
                 var f = new reportesaldocolaboradores();
                 f.Show();
                 Control<Button>(f, "btok").PerformClick();
-                Esperar(() => visor != null, "visor del reporte");
-                Assert.IsType<saldos_clientesvista>(visor.FindForm());
-                var nombres = visor.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => r.Cells["nombre_cliente"].Value).ToList();
+                Esperar(() => nombres != null, "visor del reporte");
+                Assert.IsType<saldos_clientesvista>(ventana);
                 Assert.Contains("Maria Lopez", nombres);
                 Assert.DoesNotContain("Juan Perez", nombres);
                 Assert.Empty(Mensajes);
+                Esperar(() => ventana.IsDisposed, "visor liberado al cerrarse");
             });
         }
 
