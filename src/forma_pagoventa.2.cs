@@ -206,7 +206,7 @@ namespace MasterMenu
                     txtvalorwallet.Enabled = false;
                     txtwalletefectivo.Enabled = false;
                     txtwallettarjeta.Enabled = false;
-                    txtvalortarjeta.Text = "0.00";
+                    txtvalorwallet.Text = "0.00";
                     txtwalletefectivo.Text = "0.00";
                     txtwallettarjeta.Text = "0.00";
                     txtvalortarjeta.Text = "0.00";
@@ -267,7 +267,7 @@ namespace MasterMenu
                     // Under this handler QR mode enables txtwalletqr, not txtqrtarjeta as the
                     // other handler does.
                     txtwalletqr.Enabled = true;
-                    txtvalortarjeta.Text = "0.00";
+                    txtvalorwallet.Text = "0.00";
                     txtwalletefectivo.Text = "0.00";
                     txtwallettarjeta.Text = "0.00";
                     txtvalortarjeta.Text = "0.00";
