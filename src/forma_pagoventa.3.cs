@@ -24,7 +24,7 @@ namespace MasterMenu
                 string keyConnectionString = login.cCadenaConeccion.Replace("MASTERMENU", "MASTERMENU2");
                 progressBar1.Value = 20;
 
-                SqlConnection con = new SqlConnection(keyConnectionString);
+                using SqlConnection con = new SqlConnection(keyConnectionString);
                 con.Open();
 
                 int idVenta = 0;
@@ -33,10 +33,10 @@ namespace MasterMenu
                 int intento = 0;
                 bool ventaGenerada = false;
 
-                // The sale number is requested at most three times. Only a deadlock (SQL error
-                // 1205) on attempts one or two is retried. Any other SQL error, or a deadlock on
-                // the last attempt, is rethrown to the outer catch. The outer catch shows the
-                // message and marks the sale as not saved.
+                // The sale number is requested at most three times. A number another till took
+                // first, or a deadlock (SQL error 1205) on attempts one or two, is retried. Any
+                // other SQL error, or a deadlock on the last attempt, is rethrown to the outer
+                // catch. The outer catch shows the message and marks the sale as not saved.
                 while (!ventaGenerada && intento < maxIntentos)
                 {
                     try
@@ -114,15 +114,16 @@ namespace MasterMenu
                         progressBar1.Value = 40;
 
                         // Actualizar el correlativo
-                        string vupdatecorrelativo = "UPDATE correlativos SET ultimo_valor = ultimo_valor + 1 WHERE correlativo = 'VENTAS'";
+                        string vupdatecorrelativo = "UPDATE correlativos SET ultimo_valor = ultimo_valor + 1 WHERE correlativo = 'VENTAS' AND ultimo_valor + 1 = @idVenta";
                         // The counter is read and advanced on the open connection with no
                         // transaction. Its changes are kept even if the sale transaction below
-                        // rolls back, so that number is consumed.
+                        // rolls back, so that number is consumed. It only advances while it still
+                        // holds the number read above, so two tills never take the same number.
                         SqlCommand cmdUpdateCorr = new SqlCommand(vupdatecorrelativo, con);
+                        cmdUpdateCorr.Parameters.AddWithValue("@idVenta", idVenta);
                         cmdUpdateCorr.CommandTimeout = 15;
-                        cmdUpdateCorr.ExecuteNonQuery();
 
-                        ventaGenerada = true;
+                        ventaGenerada = cmdUpdateCorr.ExecuteNonQuery() == 1;
                     }
                     catch (SqlException ex)
                     {
@@ -158,6 +159,7 @@ namespace MasterMenu
                 // aplicar_venta. An exception before Commit reaches the catch, which calls
                 // Rollback.
                 SqlTransaction tr = con.BeginTransaction();
+                bool ventaConfirmada = false;
 
                 try
                 {
@@ -337,6 +339,7 @@ namespace MasterMenu
                         // The commit happens before the receipt is built. Errors from Crystal
                         // Reports are caught in the inner try and only show a message.
                         tr.Commit();
+                        ventaConfirmada = true;
 
                         string reportName = "TKEY.rpt";
                         string reportPath;
@@ -386,9 +389,9 @@ namespace MasterMenu
 
                         con.Close();
 
-                        // "S" here and "N" in the catches are how the calling sale screen learns
-                        // whether the sale was stored. The form is hidden, not closed, in every
-                        // case.
+                        // "S" here, or in the catch below once the commit is done, and "N" in the
+                        // catches before it are how the calling sale screen learns whether the sale
+                        // was stored. The form is hidden, not closed, in every case.
                         pos.seguardo = "S";
                         progressBar1.Visible = false;
                         this.Hide();
@@ -397,9 +400,13 @@ namespace MasterMenu
                 catch (Exception ex)
                 {
                     MessageBox.Show(ex.Message);
-                    tr.Rollback();
-                    MessageBox.Show("Error al guardar la venta Key, favor de reintentar");
-                    pos.seguardo = "N";
+                    // After the commit the sale is stored: nothing is rolled back.
+                    if (!ventaConfirmada)
+                    {
+                        tr.Rollback();
+                        MessageBox.Show("Error al guardar la venta Key, favor de reintentar");
+                    }
+                    pos.seguardo = ventaConfirmada ? "S" : "N";
                     progressBar1.Visible = false;
                     this.Hide();
                 }
