@@ -601,11 +601,12 @@ namespace MasterMenu
         }
 
         /// <summary>
-        /// Runs on every keystroke in the wallet QR field, before that keystroke changes the text.
-        /// The check therefore sees the field as it was.
+        /// Runs when Enter is pressed in the wallet QR field; other keys leave it to the typing.
         /// </summary>
         private void txtwalletqr_KeyPress(object sender, KeyPressEventArgs e)
         {
+            if (e.KeyChar != (char)Keys.Return)
+                return;
             try
             {
                 Double Vtotal = System.Math.Round(System.Convert.ToDouble(txttotalfactura.Text), 2);
@@ -846,12 +847,13 @@ namespace MasterMenu
         }
 
         /// <summary>
-        /// Same sum check as txtwalletqr_KeyPress, but it runs on every key down, including the F
-        /// keys and navigation keys. On a match it sends focus to the authorization number instead
-        /// of the print button.
+        /// Same sum check as txtwalletqr_KeyPress, on the Enter key down. On a match it sends focus
+        /// to the authorization number instead of the print button.
         /// </summary>
         private void txtwalletqr_KeyDown_1(object sender, KeyEventArgs e)
         {
+            if (e.KeyCode != Keys.Return)
+                return;
             try
             {
                 // Each part is rounded to cents, and the sum is rounded again before the exact
