@@ -298,13 +298,13 @@ namespace MasterMenu
                 return;
             try
             {
-                // Convertir valores sin redondear
-                double totalventa = Convert.ToDouble(txttotalfactura.Text);
+                // Convertir valores sin redondear; la suma y el total se comparan en centavos
+                double totalventa = Math.Round(Convert.ToDouble(txttotalfactura.Text), 2);
                 double valor = Convert.ToDouble(txtvalorqr.Text);
                 double tarjeta = Convert.ToDouble(txtqrtarjeta.Text);
                 double efectivo = Convert.ToDouble(txtefectivoqr.Text);
 
-                double totalqr = tarjeta + efectivo + valor;
+                double totalqr = Math.Round(tarjeta + efectivo + valor, 2);
 
                 if (totalqr != totalventa)
                 {
@@ -394,29 +394,30 @@ namespace MasterMenu
 
         /// <summary>
         /// When focus leaves the last QR field, the QR split is checked again with the same
-        /// unrounded comparison as on Enter.
+        /// comparison in cents as on Enter.
         /// </summary>
         private void txtqrtarjeta_Leave(object sender, EventArgs e)
         {
             try
             {
-                // Convertir valores sin redondear
-                double totalventa = Convert.ToDouble(txttotalfactura.Text);
+                // Convertir valores sin redondear; la suma y el total se comparan en centavos
+                double totalventa = Math.Round(Convert.ToDouble(txttotalfactura.Text), 2);
                 double valor = Convert.ToDouble(txtvalorqr.Text);
                 double tarjeta = Convert.ToDouble(txtqrtarjeta.Text);
                 double efectivo = Convert.ToDouble(txtefectivoqr.Text);
 
-                double totalqr = tarjeta + efectivo + valor;
+                double totalqr = Math.Round(tarjeta + efectivo + valor, 2);
 
                 if (totalqr != totalventa)
                 {
                     MessageBox.Show("Valores no concuerdan con el valor a facturar");
-                    txtvalortarjeta.Focus();
+                    txtvalorqr.Focus();
                     button1.Enabled = false;
                 }
                 else
                 {
                     numero_autorizacion.Focus();
+                    CheckEnableAuthorizationTextBox();
                 }
             }
             catch (Exception r)
@@ -457,13 +458,13 @@ namespace MasterMenu
                                      (isValorQrValid && valorQr > 0) ||
                                      (isQrTarjetaValid && qrTarjeta > 0);
 
-            // Both branches enable the confirm button; the difference is whether an authorization
-            // number is asked for.
+            // When an authorization number is asked for, the confirm button waits for one other
+            // than "0"; otherwise it is enabled.
             if (shouldEnableAuth)
             {
                 numero_autorizacion.Enabled = true;
                 numero_autorizacion.Focus();
-                button1.Enabled = true; // Habilitar el botón para continuar
+                button1.Enabled = numero_autorizacion.Text != "0"; // Habilitar el botón con autorización
             }
             else
             {
@@ -550,7 +551,7 @@ namespace MasterMenu
 
         /// <summary>
         /// Loading a customer writes txtcodcliente, so picking a customer from either list always
-        /// zeroes these payment amounts and the change.
+        /// zeroes these payment amounts, the wallet split and the change.
         /// </summary>
         private void txtcodcliente_TextChanged(object sender, EventArgs e)
         {
@@ -559,6 +560,10 @@ namespace MasterMenu
             txtcambio.Text = "0.00";
             txtvalortarjeta.Text = "0.00";
             txttarjetaqr.Text = "0.00";
+            txtvalorwallet.Text = "0.00";
+            txtwalletefectivo.Text = "0.00";
+            txtwallettarjeta.Text = "0.00";
+            txtwalletqr.Text = "0.00";
             txtvalorqr.Text = "0.00";
             txtefectivoqr.Text = "0.00";
             txtqrtarjeta.Text = "0.00";
@@ -587,9 +592,11 @@ namespace MasterMenu
 
         private void txtqrtarjeta_TextChanged(object sender, EventArgs e)
         {
-            // Every edit of the QR card part refreshes the authorization requirement, without
-            // waiting for Enter.
-            CheckEnableAuthorizationTextBox();
+            // An edit made by the program (a mode switch, a new customer) refreshes the
+            // authorization requirement at once; what the cashier types waits for the split check
+            // on Enter or on leaving the field.
+            if (!txtqrtarjeta.Focused)
+                CheckEnableAuthorizationTextBox();
         }
 
 
@@ -677,8 +684,9 @@ namespace MasterMenu
                                 listBox2.Items.Add(item["dui"].ToString());
                             }
 
-                            // The list is shown only when there is at least one match.
-                            listBox2.Visible = listBox2.Items.Count > 0;
+                            // The list is shown only when there is at least one match and the DUI
+                            // is being typed, not written by a customer lookup.
+                            listBox2.Visible = listBox2.Items.Count > 0 && txtdui.Focused;
                         }
                         else
                         {
@@ -727,7 +735,7 @@ namespace MasterMenu
                                 listBox1.Items.Add(item["nombre_cliente"].ToString());
                             }
 
-                            listBox1.Visible = listBox1.Items.Count > 0;
+                            listBox1.Visible = listBox1.Items.Count > 0 && txtnombrecliente.Focused;
                         }
                         else
                         {
@@ -752,7 +760,8 @@ namespace MasterMenu
             if (listBox1.SelectedItem != null)
             {
                 // Setting the name raises txtnombrecliente_TextChanged, which starts another
-                // autocomplete search with the chosen name.
+                // autocomplete search with the chosen name; its list stays hidden, as the name
+                // box does not have the focus.
                 txtnombrecliente.Text = listBox1.SelectedItem.ToString();
 
                 listBox1.Visible = false;
@@ -780,7 +789,7 @@ namespace MasterMenu
                             // resets the payment amounts.
                             txtcodcliente.Text = Convert.ToString(datos["id_cliente"]);
                             // Writing the DUI raises txtdui_TextChanged and starts a DUI
-                            // autocomplete search.
+                            // autocomplete search, whose list stays hidden.
                             txtdui.Text = Convert.ToString(datos["dui"]);
                             txtnit.Text = Convert.ToString(datos["nit"]);
                             txtcorreo.Text = Convert.ToString(datos["correo"]);
@@ -807,7 +816,7 @@ namespace MasterMenu
             if (listBox2.SelectedItem != null)
             {
                 // Setting the DUI raises its TextChanged and starts another DUI autocomplete
-                // search.
+                // search, whose list stays hidden.
                 txtdui.Text = listBox2.SelectedItem.ToString();
                 listBox2.Visible = false;
 

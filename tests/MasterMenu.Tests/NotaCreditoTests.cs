@@ -18,8 +18,10 @@ namespace MasterMenu.Tests
         {
             var f = AbrirPago("4", "7501;55;Cafe;1;5.60");
             var lista = Control<ListBox>(f, "listBox2");
+            Caja(f, "txtdui").Focus();
             Escribir(Caja(f, "txtdui"), dui);
             Esperar(() => lista.Visible && lista.Items.Contains(dui), "sugerencia por DUI");
+            lista.Focus();
             lista.SelectedItem = dui;
             Esperar(() => Caja(f, "txtnombrecliente").Text == nombre, "cliente de la nota");
             return f;

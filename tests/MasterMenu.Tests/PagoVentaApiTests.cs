@@ -62,8 +62,10 @@ namespace MasterMenu.Tests
             {
                 var f = AbrirPago("3", Lineas);
                 var lista = Control<ListBox>(f, "listBox1");
+                Caja(f, "txtnombrecliente").Focus();
                 Escribir(Caja(f, "txtnombrecliente"), "Juan");
                 Esperar(() => lista.Visible && lista.Items.Contains("Juan Perez"), "sugerencia por nombre");
+                lista.Focus();
                 lista.SelectedItem = "Juan Perez";
                 Esperar(() => Caja(f, "txtcodcliente").Text == "1", "código del cliente");
                 Assert.Equal("01234567-8", Caja(f, "txtdui").Text);
@@ -78,8 +80,10 @@ namespace MasterMenu.Tests
             {
                 var f = AbrirPago("3", Lineas);
                 var lista = Control<ListBox>(f, "listBox2");
+                Caja(f, "txtdui").Focus();
                 Escribir(Caja(f, "txtdui"), "0123");
                 Esperar(() => lista.Visible && lista.Items.Contains("01234567-8"), "sugerencia por DUI");
+                lista.Focus();
                 lista.SelectedItem = "01234567-8";
                 Esperar(() => Caja(f, "txtnombrecliente").Text == "Juan Perez", "nombre del cliente");
                 Assert.Equal("1", Caja(f, "txtcodcliente").Text);

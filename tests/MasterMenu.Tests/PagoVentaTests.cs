@@ -164,8 +164,9 @@ namespace MasterMenu.Tests
                 Escribir(Caja(f, "txtwalletqr"), "1");
                 Enter(Caja(f, "txtwalletqr"));
                 Assert.Equal(avisos, Mensajes.Count);
-                Assert.True(Control<Button>(f, "button1").Enabled);
                 Assert.True(Caja(f, "numero_autorizacion").Enabled);
+                Escribir(Caja(f, "numero_autorizacion"), "A1");
+                Assert.True(Control<Button>(f, "button1").Enabled);
             });
         }
 
@@ -177,15 +178,21 @@ namespace MasterMenu.Tests
                 var f = AbrirPago("1", Lineas);
                 EfectivoAMano(f);
                 Tecla(Caja(f, "txtefectivo"), Keys.F4);
-                Escribir(Caja(f, "txtvalorqr"), "3.60");
-                Escribir(Caja(f, "txtefectivoqr"), "1");
-                Escribir(Caja(f, "txtqrtarjeta"), "0.5");
-                Enter(Caja(f, "txtqrtarjeta"));
+                Escribir(Caja(f, "txtvalorqr"), "2.20");
+                Escribir(Caja(f, "txtefectivoqr"), "2.20");
+                Enter(Caja(f, "txtefectivoqr"));
+                var tarjeta = Caja(f, "txtqrtarjeta");
+                Escribir(tarjeta, "0.5");
+                Assert.True(tarjeta.Focused);
+                Assert.Empty(Mensajes);
+                Enter(tarjeta);
                 EsperarMensaje("Valores no concuerdan con el valor a facturar");
 
+                // 1.20 + 2.20 + 2.20 is not exactly 5.6 in binary.
                 int avisos = Mensajes.Count;
-                Escribir(Caja(f, "txtqrtarjeta"), "1");
-                Enter(Caja(f, "txtqrtarjeta"));
+                Escribir(tarjeta, "1.20");
+                Enter(tarjeta);
+                Salir(tarjeta);
                 Assert.Equal(avisos, Mensajes.Count);
                 Assert.True(Caja(f, "numero_autorizacion").Enabled);
             });
@@ -203,16 +210,19 @@ namespace MasterMenu.Tests
                 Escribir(Caja(f, "txtvalortarjeta"), "5.60");
                 Salir(Caja(f, "txtvalortarjeta"));
                 Enter(Caja(f, "txttarjetaqr"));
-                Control<Button>(f, "button1").PerformClick();
-                EsperarMensaje("Por favor, ingrese un número de autorización diferente de '0'.");
-                Assert.Equal("N", pos.seguardo);
-                Assert.True(f.Visible);
+                Assert.False(Control<Button>(f, "button1").Enabled);
 
                 Escribir(Caja(f, "numero_autorizacion"), "0");
                 Assert.False(Control<Button>(f, "button1").Enabled);
                 Escribir(Caja(f, "numero_autorizacion"), "A-12 3");
                 Assert.Equal("A123", Caja(f, "numero_autorizacion").Text);
                 Assert.True(Control<Button>(f, "button1").Enabled);
+
+                Caja(f, "numero_autorizacion").Clear();
+                Control<Button>(f, "button1").PerformClick();
+                EsperarMensaje("Por favor, ingrese un número de autorización diferente de '0'.");
+                Assert.Equal("N", pos.seguardo);
+                Assert.True(f.Visible);
             });
         }
 
