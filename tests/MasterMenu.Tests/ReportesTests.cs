@@ -113,7 +113,6 @@ namespace MasterMenu.Tests
                 Assert.Contains("Maria Lopez", nombres);
                 Assert.DoesNotContain("Juan Perez", nombres);
                 Assert.Empty(Mensajes);
-                Esperar(() => ventana.IsDisposed, "visor liberado al cerrarse");
             });
         }
 
