@@ -382,11 +382,7 @@ namespace MasterMenu
             bool isWalletqrValid = double.TryParse(txtwalletqr.Text, out double walletqr);
             bool isValorqrValid = double.TryParse(txtvalorqr.Text, out double valorqr);
             bool isQrtarjetaValid = double.TryParse(txtqrtarjeta.Text, out double qrtarjeta);
-            bool isValorWalletValid = double.TryParse(txtvalorwallet.Text, out double valorwallet);
-            bool isEfectivoValid = double.TryParse(txtefectivo.Text, out double efectivo);
-            bool isEfectivoQRValid = double.TryParse(txtefectivoqr.Text, out double efectivoQR);
             bool isValorTarjetaEfectivoValid = double.TryParse(txtvalortarjetaefectivo.Text, out double valorTarjetaEfectivo);
-            bool isWalletEfectivoValid = double.TryParse(txtwalletefectivo.Text, out double walletEfectivo);
             // The authorization number is demanded only if one of these card, QR or wallet-card
             // fields is positive. Cash, wallet amount, wallet-cash, QR-cash and card-cash are not
             // in this list, so they alone never require it.

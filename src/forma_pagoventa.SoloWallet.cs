@@ -1,4 +1,3 @@
-using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 namespace MasterMenu
@@ -6,8 +5,8 @@ namespace MasterMenu
     public partial class forma_pagoventa : Form
     {
         /// <summary>
-        /// True when the wallet alone pays the sale: the same eleven amount boxes button1_Click
-        /// parses, judged by EsSoloPagoWallet.
+        /// True when the wallet alone pays the sale: the eleven amount boxes, judged by
+        /// EsSoloPagoWallet.
         /// </summary>
         private bool realizaPago()
         {
@@ -31,87 +30,69 @@ namespace MasterMenu
             bool result;
             if (!(!montos.isValorWalletValid || montos.valorwallet <= 0.0))
             {
-                bool flag5;
                 if (!montos.isEfectivoValid || montos.efectivo <= 0.0)
                 {
-                    bool flag4;
                     if (!montos.isEfectivoQRValid || montos.efectivoQR <= 0.0)
                     {
-                        bool flag3;
                         if (!montos.isValorTarjetaEfectivoValid || montos.valorTarjetaEfectivo <= 0.0)
                         {
-                            bool flag2;
                             if (!montos.isWalletEfectivoValid || montos.walletEfectivo <= 0.0)
                             {
-                                bool flag;
                                 if (!montos.isValortarjetaValid || montos.valortarjeta <= 0.0)
                                 {
-                                    bool flag6;
                                     if (!montos.isTarjetaqrValid || montos.tarjetaqr <= 0.0)
                                     {
-                                        bool flag7;
                                         if (!montos.isWallettarjetaValid || montos.wallettarjeta <= 0.0)
                                         {
-                                            bool flag8;
                                             if (!montos.isWalletqrValid || montos.walletqr <= 0.0)
                                             {
-                                                bool flag9;
                                                 if (!montos.isValorqrValid || montos.valorqr <= 0.0)
                                                 {
                                                     result = (!montos.isQrtarjetaValid || montos.qrtarjeta <= 0.0);
                                                 }
                                                 else
                                                 {
-                                                    flag9 = false;
-                                                    result = flag9;
+                                                    result = false;
                                                 }
                                             }
                                             else
                                             {
-                                                flag8 = false;
-                                                result = flag8;
+                                                result = false;
                                             }
                                         }
                                         else
                                         {
-                                            flag7 = false;
-                                            result = flag7;
+                                            result = false;
                                         }
                                     }
                                     else
                                     {
-                                        flag6 = false;
-                                        result = flag6;
+                                        result = false;
                                     }
                                 }
                                 else
                                 {
-                                    flag = false;
-                                    result = flag;
+                                    result = false;
                                 }
                             }
                             else
                             {
-                                flag2 = false;
-                                result = flag2;
+                                result = false;
                             }
                         }
                         else
                         {
-                            flag3 = false;
-                            result = flag3;
+                            result = false;
                         }
                     }
                     else
                     {
-                        flag4 = false;
-                        result = flag4;
+                        result = false;
                     }
                 }
                 else
                 {
-                    flag5 = false;
-                    result = flag5;
+                    result = false;
                 }
             }
             else
@@ -121,7 +102,6 @@ namespace MasterMenu
             return result;
         }
 
-        [StructLayout(LayoutKind.Auto)]
         private struct MontosPago
         {
             public bool isValorWalletValid;
