@@ -3,14 +3,10 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Data;
 using System.Globalization;
-using System.Data.SqlClient;
 using CrystalDecisions.CrystalReports.Engine;
 using System.IO;
-using System.Security.Cryptography;
 using System.Text;
 using System.Net.Http;
-using System.Threading;
-using System.Timers;
 using System.Web.Script.Serialization;
 
 namespace MasterMenu

@@ -1,6 +1,5 @@
 using System;
 using System.Data.SqlClient;
-using System.Deployment.Application;
 using System.Windows.Forms;
 
 namespace MasterMenu

@@ -1,20 +1,7 @@
 using System;
 using System.ComponentModel;
-using System.Data.SqlClient;
-using System.Diagnostics;
-using System.IO;
-using System.Net.Http.Headers;
-using System.Threading;
 using System.Threading.Tasks;
-using System.Web.Script.Serialization;
 using System.Windows.Forms;
-using Cursor = System.Windows.Forms.Cursor;
-using Cursors = System.Windows.Forms.Cursors;
-using File = System.IO.File;
-using ListBox = System.Windows.Forms.ListBox;
-using MessageBox = System.Windows.Forms.MessageBox;
-using Process = System.Diagnostics.Process;
-using Timer = System.Windows.Forms.Timer;
 
 namespace MasterMenu
 {
