@@ -160,9 +160,9 @@ namespace MasterMenu
                     txtvalorqr.Focus();
                 }
             }
-            catch (Exception q)
+            catch (Exception ex)
             {
-                MessageBox.Show(q.Message);
+                MessageBox.Show(ex.Message);
             }
         }
         #endregion
@@ -185,23 +185,23 @@ namespace MasterMenu
                     e.Handled = true;
                 }
             }
-            catch (Exception r)
-            { MessageBox.Show(r.Message); }
+            catch (Exception ex)
+            { MessageBox.Show(ex.Message); }
             // Only Enter starts the sum check; every other key returns after filtering.
             if (e.KeyChar != (char)Keys.Return)
                 return;
             try
             {
-                double r = Math.Round(Convert.ToDouble(txttotalfactura.Text), 2);
-                double tr = Math.Round(Convert.ToDouble(txtwallettarjeta.Text), 2);
-                double va = Math.Round(Convert.ToDouble(txtvalorwallet.Text), 2);
-                double we = Math.Round(Convert.ToDouble(txtwalletefectivo.Text), 2);
+                double totalventa = Math.Round(Convert.ToDouble(txttotalfactura.Text), 2);
+                double tarjeta = Math.Round(Convert.ToDouble(txtwallettarjeta.Text), 2);
+                double wallet = Math.Round(Convert.ToDouble(txtvalorwallet.Text), 2);
+                double efectivo = Math.Round(Convert.ToDouble(txtwalletefectivo.Text), 2);
                 double qr = Math.Round(Convert.ToDouble(txtwalletqr.Text), 2);
                 // The wallet sum takes four parts: wallet value, cash, card and QR.
-                double totalwallet = Math.Round(va + we + tr + qr, 2);
+                double totalwallet = Math.Round(wallet + efectivo + tarjeta + qr, 2);
                 // Any difference of a cent or more fails the match and disables the confirm button
                 // until a later check passes.
-                if (totalwallet != r)
+                if (totalwallet != totalventa)
                 {
                     MessageBox.Show("Valores no concuerdan con el valor a facturar");
                     button1.Enabled = false;
@@ -215,9 +215,9 @@ namespace MasterMenu
                     CheckEnableAuthorizationTextBox();
                 }
             }
-            catch (Exception rrr)
+            catch (Exception ex)
             {
-                MessageBox.Show(rrr.Message);
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -236,8 +236,8 @@ namespace MasterMenu
                     e.Handled = true;
                 }
             }
-            catch (Exception r)
-            { MessageBox.Show(r.Message); }
+            catch (Exception ex)
+            { MessageBox.Show(ex.Message); }
             //suma si dan enter y compara valores
             if (e.KeyChar != (char)Keys.Return)
                 return;
@@ -245,12 +245,12 @@ namespace MasterMenu
             {
                 // The card split has three parts: card value, cash and QR. They are compared with
                 // the total after rounding both sides to two decimals.
-                double r = Math.Round(Convert.ToDouble(txttotalfactura.Text), 2);
-                double tr = Math.Round(Convert.ToDouble(txtvalortarjeta.Text), 2);
-                double va = Math.Round(Convert.ToDouble(txtvalortarjetaefectivo.Text), 2);
-                double we = Math.Round(Convert.ToDouble(txttarjetaqr.Text), 2);
-                double totaltarjeta = Math.Round(tr + va + we, 2);
-                if (Math.Round(totaltarjeta, 2) != Math.Round(r, 2))
+                double totalventa = Math.Round(Convert.ToDouble(txttotalfactura.Text), 2);
+                double tarjeta = Math.Round(Convert.ToDouble(txtvalortarjeta.Text), 2);
+                double efectivo = Math.Round(Convert.ToDouble(txtvalortarjetaefectivo.Text), 2);
+                double qr = Math.Round(Convert.ToDouble(txttarjetaqr.Text), 2);
+                double totaltarjeta = Math.Round(tarjeta + efectivo + qr, 2);
+                if (Math.Round(totaltarjeta, 2) != Math.Round(totalventa, 2))
                 {
                     MessageBox.Show("Valores no concuerdan con el valor a facturar");
                     // On a mismatch, focus goes back to the card value so the split can be
@@ -265,9 +265,9 @@ namespace MasterMenu
                     CheckEnableAuthorizationTextBox();
                 }
             }
-            catch (Exception rrr)
+            catch (Exception ex)
             {
-                MessageBox.Show(rrr.Message);
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -287,9 +287,9 @@ namespace MasterMenu
                     e.Handled = true;
                 }
             }
-            catch (Exception r)
+            catch (Exception ex)
             {
-                MessageBox.Show(r.Message);
+                MessageBox.Show(ex.Message);
             }
 
             // Suma y compara valores al presionar Enter
@@ -316,9 +316,9 @@ namespace MasterMenu
                     CheckEnableAuthorizationTextBox();
                 }
             }
-            catch (Exception r)
+            catch (Exception ex)
             {
-                MessageBox.Show(r.Message);
+                MessageBox.Show(ex.Message);
             }
         }
         #endregion
@@ -330,14 +330,14 @@ namespace MasterMenu
         {
             try
             {
-                double r = Math.Round(Convert.ToDouble(txttotalfactura.Text), 2);
-                double tr = Math.Round(Convert.ToDouble(txtwallettarjeta.Text), 2);
-                double va = Math.Round(Convert.ToDouble(txtvalorwallet.Text), 2);
-                double we = Math.Round(Convert.ToDouble(txtwalletefectivo.Text), 2);
+                double totalventa = Math.Round(Convert.ToDouble(txttotalfactura.Text), 2);
+                double tarjeta = Math.Round(Convert.ToDouble(txtwallettarjeta.Text), 2);
+                double wallet = Math.Round(Convert.ToDouble(txtvalorwallet.Text), 2);
+                double efectivo = Math.Round(Convert.ToDouble(txtwalletefectivo.Text), 2);
                 double qr = Math.Round(Convert.ToDouble(txtwalletqr.Text), 2);
-                double totalwallet = Math.Round(va + we + tr + qr, 2);
+                double totalwallet = Math.Round(wallet + efectivo + tarjeta + qr, 2);
 
-                if (totalwallet != r)
+                if (totalwallet != totalventa)
                 {
                     MessageBox.Show("Valores no concuerdan con el valor a facturar");
                     txtwallettarjeta.Focus();
@@ -349,9 +349,9 @@ namespace MasterMenu
                     button1.Focus();
                 }
             }
-            catch (Exception rrr)
+            catch (Exception ex)
             {
-                MessageBox.Show(rrr.Message);
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -369,12 +369,12 @@ namespace MasterMenu
             //compara los valores de la tarjeta
             try
             {
-                double r = Math.Round(Convert.ToDouble(txttotalfactura.Text), 2);
-                double tr = Math.Round(Convert.ToDouble(txtvalortarjeta.Text), 2);
-                double va = Math.Round(Convert.ToDouble(txtvalortarjetaefectivo.Text), 2);
-                double we = Math.Round(Convert.ToDouble(txttarjetaqr.Text), 2);
-                double totaltarjeta = Math.Round(tr + va + we, 2);
-                if (Math.Round(totaltarjeta, 2) != Math.Round(r, 2))
+                double totalventa = Math.Round(Convert.ToDouble(txttotalfactura.Text), 2);
+                double tarjeta = Math.Round(Convert.ToDouble(txtvalortarjeta.Text), 2);
+                double efectivo = Math.Round(Convert.ToDouble(txtvalortarjetaefectivo.Text), 2);
+                double qr = Math.Round(Convert.ToDouble(txttarjetaqr.Text), 2);
+                double totaltarjeta = Math.Round(tarjeta + efectivo + qr, 2);
+                if (Math.Round(totaltarjeta, 2) != Math.Round(totalventa, 2))
                 {
                     MessageBox.Show("Valores no concuerdan con el valor a facturar");
                     button1.Enabled = false;
@@ -385,9 +385,9 @@ namespace MasterMenu
                     numero_autorizacion.Focus();
                 }
             }
-            catch (Exception rrr)
+            catch (Exception ex)
             {
-                MessageBox.Show(rrr.Message);
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -419,9 +419,9 @@ namespace MasterMenu
                     CheckEnableAuthorizationTextBox();
                 }
             }
-            catch (Exception r)
+            catch (Exception ex)
             {
-                MessageBox.Show(r.Message);
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -638,8 +638,8 @@ namespace MasterMenu
 
         private void button2_Click(object sender, EventArgs e)
         {
-            crear_clientes_cf sy = new crear_clientes_cf();
-            sy.Show();
+            crear_clientes_cf nuevoCliente = new crear_clientes_cf();
+            nuevoCliente.Show();
         }
 
         private void txtdireccion_TextChanged(object sender, EventArgs e)

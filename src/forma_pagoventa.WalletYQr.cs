@@ -182,11 +182,11 @@ namespace MasterMenu
                     txtvalorqr.Focus();
                 }
             }
-            catch (Exception en)
+            catch (Exception ex)
             {
                 // Any exception is shown to the user and swallowed, so a failure in one branch
                 // leaves the form in whatever partial state it had reached.
-                MessageBox.Show(en.Message);
+                MessageBox.Show(ex.Message);
             }
 
         }
@@ -215,9 +215,9 @@ namespace MasterMenu
                     e.Handled = true;
                 }
             }
-            catch (Exception en)
+            catch (Exception ex)
             {
-                MessageBox.Show(en.Message);
+                MessageBox.Show(ex.Message);
             }
 
             try
@@ -226,14 +226,14 @@ namespace MasterMenu
 
                 // Keys.Return converts to the carriage-return character that Enter produces.
                 // Pressing Enter moves input on to the next QR field.
-                if (e.KeyChar == System.Convert.ToChar(Keys.Return))
+                if (e.KeyChar == Convert.ToChar(Keys.Return))
                 {
                     txtefectivoqr.Focus();
                 }
             }
-            catch (Exception en)
+            catch (Exception ex)
             {
-                MessageBox.Show(en.Message);
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -392,9 +392,9 @@ namespace MasterMenu
                     txtvalorqr.Focus();
                 }
             }
-            catch (Exception en)
+            catch (Exception ex)
             {
-                MessageBox.Show(en.Message);
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -553,9 +553,9 @@ namespace MasterMenu
                     txtvalorqr.Focus();
                 }
             }
-            catch (Exception af)
+            catch (Exception ex)
             {
-                MessageBox.Show(af.Message);
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -579,23 +579,23 @@ namespace MasterMenu
                     e.Handled = true;
                 }
             }
-            catch (Exception af)
+            catch (Exception ex)
             {
-                MessageBox.Show(af.Message);
+                MessageBox.Show(ex.Message);
             }
 
             try
             {
 
 
-                if (e.KeyChar == System.Convert.ToChar(Keys.Return))
+                if (e.KeyChar == Convert.ToChar(Keys.Return))
                 {
                     txtqrtarjeta.Focus();
                 }
             }
-            catch (Exception en)
+            catch (Exception ex)
             {
-                MessageBox.Show(en.Message);
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -608,21 +608,21 @@ namespace MasterMenu
                 return;
             try
             {
-                Double Vtotal = System.Math.Round(System.Convert.ToDouble(txttotalfactura.Text), 2);
-                Double Vval1 = System.Math.Round(System.Convert.ToDouble(txtwallettarjeta.Text), 2);
-                Double Vval2 = System.Math.Round(System.Convert.ToDouble(txtvalorwallet.Text), 2);
-                Double Vval3 = System.Math.Round(System.Convert.ToDouble(txtwalletefectivo.Text), 2);
-                Double Vval4 = System.Math.Round(System.Convert.ToDouble(txtwalletqr.Text), 2);
+                Double totalventa = Math.Round(Convert.ToDouble(txttotalfactura.Text), 2);
+                Double tarjeta = Math.Round(Convert.ToDouble(txtwallettarjeta.Text), 2);
+                Double wallet = Math.Round(Convert.ToDouble(txtvalorwallet.Text), 2);
+                Double efectivo = Math.Round(Convert.ToDouble(txtwalletefectivo.Text), 2);
+                Double qr = Math.Round(Convert.ToDouble(txtwalletqr.Text), 2);
                 // Each part is rounded to cents before summing, and the sum is rounded again so
                 // that binary error cannot break the equality test. For example, 10.10 + 5.20
                 // gives 15.299999… as a double, and rounding yields 15.3, which equals a total of
                 // 15.30.
-                Double Vtot = Vval2 + Vval3 + Vval1 + Vval4;
-                Vtot = System.Math.Round(Vtot, 2);
+                Double totalwallet = wallet + efectivo + tarjeta + qr;
+                totalwallet = Math.Round(totalwallet, 2);
 
                 // The split must match the invoice exactly. Any difference, even one cent, counts
                 // as a mismatch.
-                if (Vtot != Vtotal)
+                if (totalwallet != totalventa)
                 {
                     MessageBox.Show("Valores no concuerdan con el valor a facturar");
                     txtwallettarjeta.Focus();
@@ -638,9 +638,9 @@ namespace MasterMenu
                 CheckEnableAuthorizationTextBox();
                 #endregion
             }
-            catch (Exception en)
+            catch (Exception ex)
             {
-                MessageBox.Show(en.Message);
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -660,27 +660,27 @@ namespace MasterMenu
                 // conversion.
                 if (txtvalortarjeta.Text != "")
                 {
-                    Double Vef = System.Convert.ToDouble(txtvalortarjeta.Text);
-                    Double Vfac = System.Convert.ToDouble(txttotalfactura.Text);
-                    Double Vefec = Vfac - Vef;
+                    Double tarjeta = Convert.ToDouble(txtvalortarjeta.Text);
+                    Double totalventa = Convert.ToDouble(txttotalfactura.Text);
+                    Double efectivo = totalventa - tarjeta;
                     // The remainder is rounded to cents because subtracting doubles can leave tiny
                     // fractions. Convert.ToString drops trailing zeros, so 14.50 shows as "14.5".
-                    Vefec = System.Math.Round(Vefec, 2);
+                    efectivo = Math.Round(efectivo, 2);
 
                     // When the card exceeds the invoice, the message is shown and the remainder
                     // field keeps its previous value.
-                    if (Vef > Vfac)
+                    if (tarjeta > totalventa)
                     {
                         MessageBox.Show("El valor de la tarjeta no puede ser mayor a la factura");
                         return;
                     }
-                    txtvalortarjetaefectivo.Text = System.Convert.ToString(Vefec);
+                    txtvalortarjetaefectivo.Text = Convert.ToString(efectivo);
                 }
 
             }
-            catch (Exception en)
+            catch (Exception ex)
             {
-                MessageBox.Show(en.Message);
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -839,9 +839,9 @@ namespace MasterMenu
                     txtvalorqr.Focus();
                 }
             }
-            catch (Exception en)
+            catch (Exception ex)
             {
-                MessageBox.Show(en.Message);
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -857,15 +857,15 @@ namespace MasterMenu
             {
                 // Each part is rounded to cents, and the sum is rounded again before the exact
                 // comparison, as in the KeyPress check.
-                Double Vtotal = System.Math.Round(System.Convert.ToDouble(txttotalfactura.Text), 2);
-                Double Vval1 = System.Math.Round(System.Convert.ToDouble(txtwallettarjeta.Text), 2);
-                Double Vval2 = System.Math.Round(System.Convert.ToDouble(txtvalorwallet.Text), 2);
-                Double Vval3 = System.Math.Round(System.Convert.ToDouble(txtwalletefectivo.Text), 2);
-                Double Vval4 = System.Math.Round(System.Convert.ToDouble(txtwalletqr.Text), 2);
-                Double Vtot = Vval2 + Vval3 + Vval1 + Vval4;
-                Vtot = System.Math.Round(Vtot, 2);
+                Double totalventa = Math.Round(Convert.ToDouble(txttotalfactura.Text), 2);
+                Double tarjeta = Math.Round(Convert.ToDouble(txtwallettarjeta.Text), 2);
+                Double wallet = Math.Round(Convert.ToDouble(txtvalorwallet.Text), 2);
+                Double efectivo = Math.Round(Convert.ToDouble(txtwalletefectivo.Text), 2);
+                Double qr = Math.Round(Convert.ToDouble(txtwalletqr.Text), 2);
+                Double totalwallet = wallet + efectivo + tarjeta + qr;
+                totalwallet = Math.Round(totalwallet, 2);
 
-                if (Vtot != Vtotal)
+                if (totalwallet != totalventa)
                 {
                     MessageBox.Show("Valores no concuerdan con el valor a facturar");
                     txtwallettarjeta.Focus();
@@ -879,9 +879,9 @@ namespace MasterMenu
                 CheckEnableAuthorizationTextBox();
                 #endregion
             }
-            catch (Exception en)
+            catch (Exception ex)
             {
-                MessageBox.Show(en.Message);
+                MessageBox.Show(ex.Message);
             }
         }
     }
