@@ -444,7 +444,7 @@ namespace MasterMenu
             {
                 // Enter on the cash field checks the amount and calculates change. An empty field,
                 // "0" or "0.00" is ignored, so a non-cash sale can move on.
-                if (e.KeyChar == (Char)(int)Keys.Enter)
+                if (e.KeyChar == (char)Keys.Enter)
                 {
                     if (!string.IsNullOrEmpty(txtefectivo.Text) && txtefectivo.Text != "0" && txtefectivo.Text != "0.00")
                     {
@@ -632,7 +632,7 @@ namespace MasterMenu
             }
             try
             {
-                if (e.KeyChar == (Char)(int)Keys.Enter)
+                if (e.KeyChar == (char)Keys.Enter)
                 {
                     if (!string.IsNullOrEmpty(txtwalletefectivo.Text))
                     {

@@ -634,9 +634,7 @@ namespace MasterMenu
                 // When the amounts agree, focus goes to the print button and the authorization box
                 // state is recomputed.
                 button1.Focus();
-                #region CheckEnableAuthorizationTextBox
                 CheckEnableAuthorizationTextBox();
-                #endregion
             }
             catch (Exception ex)
             {
@@ -875,9 +873,7 @@ namespace MasterMenu
                     return;
                 }
                 numero_autorizacion.Focus();
-                #region CheckEnableAuthorizationTextBox
                 CheckEnableAuthorizationTextBox();
-                #endregion
             }
             catch (Exception ex)
             {
