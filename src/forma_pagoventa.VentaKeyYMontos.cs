@@ -171,23 +171,6 @@ namespace MasterMenu
                         double vdoliva = Math.Round(vvdoltotal - (vvdoltotal / 1.13), 2);
                         double vdolsubtotal = Math.Round(vvdoltotal - vdoliva, 2);
 
-                        string vsubtotal = vdolsubtotal.ToString();
-                        string viva = vdoliva.ToString();
-                        string vefectivo = txtefectivo.Text;
-                        string vvalortarjeta = txtvalortarjeta.Text;
-                        string vvalortarjetaefectivo = txtvalortarjetaefectivo.Text;
-                        string vvalortarjetaqr = txttarjetaqr.Text;
-                        string vvalorwallet = txtvalorwallet.Text;
-                        string vvalorwalletefectivo = txtwalletefectivo.Text;
-                        string vvalorwallettajeta = txtwallettarjeta.Text;
-                        string vvalorwalletqr = txtwalletqr.Text;
-                        string vsaldowallet = txtsaldowallet.Text;
-                        string vvalorqr = txtvalorqr.Text;
-                        string vefectivoqr = txtefectivoqr.Text;
-                        string vvtarjetaqr = txtqrtarjeta.Text;
-                        string vnumeroautorizacion = numero_autorizacion.Text;
-                        string vvalecepa = textBox1.Text;
-
                         cmd.Transaction = tr;
 
                         // Change defaults to "0.00" when the field is empty or not numeric.
@@ -285,25 +268,25 @@ namespace MasterMenu
                         cmd.Parameters.AddWithValue("@giro_cliente", txtgiro.Text);
                         cmd.Parameters.AddWithValue("@direccion_cliente", txtdireccion.Text);
                         cmd.Parameters.AddWithValue("@telefonos_cliente", txttelefono.Text);
-                        cmd.Parameters.AddWithValue("@sub_total", vsubtotal);
+                        cmd.Parameters.AddWithValue("@sub_total", vdolsubtotal.ToString());
                         cmd.Parameters.AddWithValue("@total", vvdoltotal.ToString());
-                        cmd.Parameters.AddWithValue("@iva", viva);
-                        cmd.Parameters.AddWithValue("@efectivo", vefectivo);
-                        cmd.Parameters.AddWithValue("@valor_tarjeta", vvalortarjeta);
-                        cmd.Parameters.AddWithValue("@valor_tarjeta_efectivo", vvalortarjetaefectivo);
-                        cmd.Parameters.AddWithValue("@valor_tarjeta_qr", vvalortarjetaqr);
-                        cmd.Parameters.AddWithValue("@valor_wallet", vvalorwallet);
-                        cmd.Parameters.AddWithValue("@valor_wallet_efectivo", vvalorwalletefectivo);
-                        cmd.Parameters.AddWithValue("@valor_wallet_tarjeta", vvalorwallettajeta);
-                        cmd.Parameters.AddWithValue("@valor_wallet_qr", vvalorwalletqr);
-                        cmd.Parameters.AddWithValue("@saldo_wallet", vsaldowallet);
-                        cmd.Parameters.AddWithValue("@valor_qr", vvalorqr);
-                        cmd.Parameters.AddWithValue("@efectivo_qr", vefectivoqr);
-                        cmd.Parameters.AddWithValue("@tarjeta_qr", vvtarjetaqr);
+                        cmd.Parameters.AddWithValue("@iva", vdoliva.ToString());
+                        cmd.Parameters.AddWithValue("@efectivo", txtefectivo.Text);
+                        cmd.Parameters.AddWithValue("@valor_tarjeta", txtvalortarjeta.Text);
+                        cmd.Parameters.AddWithValue("@valor_tarjeta_efectivo", txtvalortarjetaefectivo.Text);
+                        cmd.Parameters.AddWithValue("@valor_tarjeta_qr", txttarjetaqr.Text);
+                        cmd.Parameters.AddWithValue("@valor_wallet", txtvalorwallet.Text);
+                        cmd.Parameters.AddWithValue("@valor_wallet_efectivo", txtwalletefectivo.Text);
+                        cmd.Parameters.AddWithValue("@valor_wallet_tarjeta", txtwallettarjeta.Text);
+                        cmd.Parameters.AddWithValue("@valor_wallet_qr", txtwalletqr.Text);
+                        cmd.Parameters.AddWithValue("@saldo_wallet", txtsaldowallet.Text);
+                        cmd.Parameters.AddWithValue("@valor_qr", txtvalorqr.Text);
+                        cmd.Parameters.AddWithValue("@efectivo_qr", txtefectivoqr.Text);
+                        cmd.Parameters.AddWithValue("@tarjeta_qr", txtqrtarjeta.Text);
                         cmd.Parameters.AddWithValue("@cambio", cambioToSave);
                         cmd.Parameters.AddWithValue("@creado_por", login.vusuariolog);
-                        cmd.Parameters.AddWithValue("@numero_autorizacion", vnumeroautorizacion);
-                        cmd.Parameters.AddWithValue("@vale_cepa_aero", vvalecepa);
+                        cmd.Parameters.AddWithValue("@numero_autorizacion", numero_autorizacion.Text);
+                        cmd.Parameters.AddWithValue("@vale_cepa_aero", textBox1.Text);
                         // idventaref is always stored as NULL for sales saved here.
                         cmd.Parameters.AddWithValue("@idventaref", DBNull.Value);
                         cmd.ExecuteNonQuery();
