@@ -202,7 +202,7 @@ namespace MasterMenu
         private void ResetInactivityTimer()
         {
             lastUIInteraction = DateTime.Now;
-            systemIsResponsive = true; ;
+            systemIsResponsive = true;
             button1.Enabled = true;
            
         }

@@ -7,7 +7,7 @@ using static MasterMenu.Tests.Pantalla;
 
 namespace MasterMenu.Tests
 {
-    /// <summary>The payment screen's jobs that go through the REST API (stub service running).</summary>
+    /// <summary>The payment screen's work that goes through the REST API (stub service running).</summary>
     [Collection("servicio")]
     public class PagoVentaApiTests
     {

@@ -6,7 +6,7 @@ using static MasterMenu.Tests.Pantalla;
 namespace MasterMenu.Tests
 {
     /// <summary>
-    /// The payment screen's jobs that need no API, driven through its controls' events.
+    /// The payment screen without the API, driven through its controls' events.
     /// Total of the sale used here: 2 x 1.25 + 3.10 = 5.60.
     /// </summary>
     public class PagoVentaTests
