@@ -155,8 +155,6 @@ namespace MasterMenu
                 MessageBox.Show(ex.Message);
             }
         }
-        #endregion
-        #region "Metodo ListToDataTable"
         /// <summary>
         /// Same F1–F4 mode switch, attached to a different control. This one enables and clears a
         /// smaller set of fields: txttarjetaqr and txtqrtarjeta are left as they are.
@@ -280,7 +278,8 @@ namespace MasterMenu
                 MessageBox.Show(ex.Message);
             }
         }
-
+        #endregion
+        #region "Metodo ListToDataTable"
         /// <summary>
         /// Builds a DataTable for the Crystal report from the API's JSON rows. Columns come only
         /// from the first row's keys and are created as string columns. A later row with a key the
